@@ -6,7 +6,7 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using ZalveRex.SSCXL.Panel.Classes;
-using ZalveRex.SSCXL.Panel.Classes.Configuration;
+using static ZalveRex.SSCXL.Panel.Classes.Configuration;
 using ZalveRex.SSCXL.Panel.Forms;
 using Button = ZalveRex.SSCXL.Panel.Classes.Configuration.Button;
 
@@ -29,7 +29,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
         private DevExpress.XtraEditors.SimpleButton btnDelete;
         private System.ComponentModel.IContainer components = null;
 
-        public dxpButton(Button button)
+        public dxpButton(Configuration.Button button)
         {
             Button = button;
             InitializeComponent();
@@ -54,8 +54,8 @@ namespace ZalveRex.SSCXL.Panel.Controls
             set { _parent = value; }
         }
 
-        private Button _button;
-        public Button Button
+        private Configuration.Button _button;
+        public Configuration.Button Button
         {
             get { return _button; }
             set { _button = value; }
@@ -142,7 +142,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
                 {
                     // Keys modifier flags are mapped to KeyModifiers bits, so Ctrl+Shift is stored
                     // as Ctrl | Shift.
-                    KeyModifiers ctrl = (setKeyDlg.Modifiers & Keys.Control) == Keys.Control ? KeyModifiers.Ctrl : 0;
+                    KeyModifiers ctrl = (setKeyDlg.Modifiers & Keys.Control) == Keys.Control ? KeyModifiers.Control : 0;
                     KeyModifiers alt = (setKeyDlg.Modifiers & Keys.Alt) == Keys.Alt ? KeyModifiers.Alt : 0;
                     KeyModifiers shift = (setKeyDlg.Modifiers & Keys.Shift) == Keys.Shift ? KeyModifiers.Shift : 0;
 
@@ -229,7 +229,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
             // 
             // buttonBindingSource
             // 
-            this.buttonBindingSource.DataSource = typeof(Button);
+            this.buttonBindingSource.DataSource = typeof(Configuration.Button);
             // 
             // winCmdButton
             // 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using ZalveRex.SSCXL.Panel.Classes;
-using ZalveRex.SSCXL.Panel.Classes.Configuration;
+using static ZalveRex.SSCXL.Panel.Classes.Configuration;
 using ZalveRex.SSCXL.Panel.Properties;
 
 namespace ZalveRex.SSCXL.Panel.Forms

@@ -2,7 +2,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
 {
     using DevExpress.XtraEditors;
     using ZalveRex.SSCXL.Panel.Classes;
-    using ZalveRex.SSCXL.Panel.Classes.Configuration;
+    using static ZalveRex.SSCXL.Panel.Classes.Configuration;
     using ZalveRex.SSCXL.Panel.Controls;
     using ZalveRex.SSCXL.Panel.Properties;
     using System;
