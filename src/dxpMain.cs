@@ -81,7 +81,7 @@ namespace ZalveRex.SSCXL.Panel
 			this.USBTimer.Tag = (object)false;
 			this.USBTimer.Enabled = true;
 			this.reloadConfiguration(Program.ConfigFile, true);
-			if (this.Configuration.Connection == "TCP")
+			if (Program.Configuration.Connection == "TCP")
 			{
 				this.uSBConnectionToolStripMenuItem.Checked = false;
 				this.tCPIPConnectionToolStripMenuItem.Checked = true;
@@ -223,7 +223,7 @@ namespace ZalveRex.SSCXL.Panel
 			{
 				// The set is removed from the model by its reference in Tag, then its page is
 				// removed, so the list and the tabs stay in step.
-				this.Configuration.ButtonSets.Remove(this.xtraTabControl.SelectedTabPage.Tag as Configuration.ButtonSet);
+				this.Configuration.ButtonSets.RemoveAll(it => it == this.xtraTabControl.SelectedTabPage.Tag);
 				this.xtraTabControl.TabPages.Remove(this.xtraTabControl.SelectedTabPage);
 			}
 		}

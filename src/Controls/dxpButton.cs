@@ -127,7 +127,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
                 {
                     Button.KeyCmd = (setKeyDlg.Press != "") ? setKeyDlg.Press : null;
                     Button.KeyCmdKey = (int)setKeyDlg.Key;
-                    this.buttonBindingSource.ResetCurrentItem();
+                    this.buttonBindingSource.ResetBindings(false);
                     keyCmdButton.ForeColor = (Button.KeyCmdKey == 0) ? System.Drawing.Color.Red : System.Drawing.Color.Green;
                 }
             }
@@ -174,7 +174,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
             dxpSetOutput setOutputDlg = new dxpSetOutput(Program.MainWindow.Configuration, Button, Parent.ButtonGroup.BandsArr);
             if (setOutputDlg.ShowDialog() == DialogResult.OK)
             {
-                this.buttonBindingSource.ResetCurrentItem();
+                this.buttonBindingSource.ResetBindings(false);
                 outputButton.ForeColor = ((Button.RelayNo != 0) || (Button.RelayMb != 0)) ? System.Drawing.Color.Green : System.Drawing.Color.Red;
             }
         }
