@@ -36,6 +36,12 @@ namespace ZalveRex.SSCXL.Panel.Tests
             thread.Start();
             ready.WaitOne();
             marshal = created;
+            // Mono aborts the UI thread at exit, which hangs while a form still paints: close them first.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => marshal.Invoke((MethodInvoker)(() =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
+                Application.ExitThread();
+            }));
         }
 
         public static void Run(Action action) => Run<object>(() => { action(); return null; });
