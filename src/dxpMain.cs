@@ -322,7 +322,7 @@ namespace ZalveRex.SSCXL.Panel
 			// This re-docks the preview each time the window is activated, not only when it moves.
 			dxpMain_LocationChanged(null, null);
 		}
-		private void dxpMain_LocationChanged(object sender, EventArgs e)
+		internal void dxpMain_LocationChanged(object sender, EventArgs e)
 		{
 			if(Program.PreviewWindow != null)
 			{

@@ -84,12 +84,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
                 Program.PreviewWindow.resetTemplate();
                 Program.PreviewWindow.fillButtons();
             }
-            // Docked as dxpMain_LocationChanged does: right edge for horizontal sets, bottom edge for vertical.
-            Form main = Program.MainWindow;
-            if (ButtonSet.Orientation)
-                Program.PreviewWindow.MoveTo(main.Left + main.Size.Width - 1, main.Top);
-            else
-                Program.PreviewWindow.MoveTo(main.Left, main.Top + main.Height - 1);
+            Program.MainWindow.dxpMain_LocationChanged(null, null);
         }
 
         /// <summary>
