@@ -35,7 +35,10 @@ namespace ZalveRex.SSCXL.Panel.Forms
             productLabel.Text = assembly.GetCustomAttribute<AssemblyProductAttribute>().Product;
             versionLabel.Text = "Version " + assembly.GetName().Version;
 
-            string firmware = (Program.SSCXLDevice as Device)?.FirmwareVersion;
+            // The device in use now: the connection may have changed, or the device gone, since the start.
+            Device device = Program.SSCXLDevice as Device;
+            device?.ReadFirmwareVersion();
+            string firmware = device?.FirmwareVersion;
             firmwareLabel.Text = "Device firmware: " + (firmware ?? "not connected");
         }
 

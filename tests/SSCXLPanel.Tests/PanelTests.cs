@@ -182,12 +182,12 @@ namespace ZalveRex.SSCXL.Panel.Tests
             using (var dev = StandIn.Start())
             {
                 StandIn.Connect(dev);
-                Ui.Run(() => { Program.SSCXLDevice.ReadFirmwareVersion(); Program.MainWindow = new dxpMain(); });
+                Ui.Run(() => Program.MainWindow = new dxpMain());
                 Ui.Begin(() => Ui.Invoke(Program.MainWindow, "aboutToolStripMenuItem2_Click", null, EventArgs.Empty));
                 dxpAbout about = Ui.Find<dxpAbout>();
 
                 Assert.Same(about, dxpAbout.Form);
-                Assert.Equal("SSC XL Configuration Panel|Version " + typeof(dxpAbout).Assembly.GetName().Version + "|Device firmware: 2.4.1",
+                Assert.Equal("Station Switching Controller Panel|Version " + typeof(dxpAbout).Assembly.GetName().Version + "|Device firmware: 2.4.1",
                     Ui.Run(() => string.Join("|", about.Controls.OfType<Label>().Select(l => l.Text))));
 
                 Ui.Run(() => Ui.Get<System.Windows.Forms.Button>(about, "okButton").PerformClick());
