@@ -221,10 +221,11 @@ namespace ZalveRex.SSCXL.Panel
 		{
 			if(MessageBox.Show("Are you sure you want to remove this button set?", "Button set removal", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
-				// The set is removed from the model by its reference in Tag, then its page is
-				// removed, so the list and the tabs stay in step.
-				this.Configuration.ButtonSets.RemoveAll(it => it == this.xtraTabControl.SelectedTabPage.Tag);
-				this.xtraTabControl.TabPages.Remove(this.xtraTabControl.SelectedTabPage);
+				// The clicked page's set is removed from the model by its reference in Tag, then
+				// its page is removed, so the list and the tabs stay in step.
+				XtraTabPage page = (XtraTabPage)((ClosePageButtonEventArgs)e).Page;
+				this.Configuration.ButtonSets.RemoveAll(it => it == page.Tag);
+				this.xtraTabControl.TabPages.Remove(page);
 			}
 		}
 

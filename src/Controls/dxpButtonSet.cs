@@ -183,7 +183,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
             if (MessageBox.Show("Are you sure you want to remove this button group?", "Button group removal", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 // By position: ButtonGroup.Equals compares values, so Remove could take an equal twin.
-                XtraTabPage page = groupsTabControl.SelectedTabPage;
+                XtraTabPage page = (XtraTabPage)((ClosePageButtonEventArgs)e).Page;
                 int index = groupsTabControl.TabPages.IndexOf(page);
                 ButtonSet.Groups.RemoveAt(index);
                 groupsTabControl.TabPages.Remove(page);

@@ -370,6 +370,17 @@ namespace DevExpress.XtraTab.ViewInfo
         public XtraTabHitTest HitTest { get; set; }
         public DevExpress.XtraTab.XtraTabPage Page { get; set; }
     }
+
+    /// <summary>CloseButtonClick's arguments: the page whose close mark was clicked.</summary>
+    public class ClosePageButtonEventArgs : EventArgs
+    {
+        public ClosePageButtonEventArgs(DevExpress.XtraTab.XtraTabPage page)
+        {
+            this.Page = page;
+        }
+
+        public DevExpress.XtraTab.XtraTabPage Page { get; private set; }
+    }
 }
 
 namespace DevExpress.XtraTab
@@ -455,12 +466,14 @@ namespace DevExpress.XtraTab
     /// <summary>
     /// A TabControl with DevExpress page events: SelectedPageChanging (cancellable) before a page is
     /// selected by the user or through SelectedTabPage, SelectedPageChanged after, and a close mark on
-    /// the selected page's header (when its ShowCloseButton is True) that raises CloseButtonClick.
+    /// the selected page's header, and in InActiveTabPageHeaderAndOnMouseHover mode on the header under
+    /// the pointer too (when its ShowCloseButton is True), that raises CloseButtonClick for its page.
     /// </summary>
     public class XtraTabControl : TabControl, ISupportInitialize
     {
         const int CloseSize = 14;
         int quiet;
+        int hot = -1;
         XtraTabPage shownPage;
 
         public event TabPageChangingEventHandler SelectedPageChanging;
@@ -545,10 +558,12 @@ namespace DevExpress.XtraTab
             return info;
         }
 
-        // The close mark of page i: only the selected page shows one, and only when asked to.
+        // The close mark of page i: the selected page shows one, in the hover mode the page under the
+        // pointer too, and only when asked to.
         Rectangle CloseMark(int i)
         {
-            if (i != SelectedIndex || TabPages[i].ShowCloseButton != DefaultBoolean.True)
+            bool hovered = i == hot && ClosePageButtonShowMode == ClosePageButtonShowMode.InActiveTabPageHeaderAndOnMouseHover;
+            if ((i != SelectedIndex && !hovered) || TabPages[i].ShowCloseButton != DefaultBoolean.True)
                 return Rectangle.Empty;
             Rectangle tab = GetTabRect(i);
             return new Rectangle(tab.Right - CloseSize - 3, tab.Top + (tab.Height - CloseSize) / 2, CloseSize, CloseSize);
@@ -590,7 +605,7 @@ namespace DevExpress.XtraTab
             XtraTabHitInfo hit = CalcHitInfo(e.Location);
             if (e.Button == MouseButtons.Left && hit.HitTest == XtraTabHitTest.PageHeaderButtons)
             {
-                CloseButtonClick?.Invoke(this, EventArgs.Empty);
+                CloseButtonClick?.Invoke(this, new ClosePageButtonEventArgs(hit.Page));
                 return;
             }
             if (e.Button == MouseButtons.Left && hit.HitTest == XtraTabHitTest.PageHeader && hit.Page != SelectedTab)
@@ -600,6 +615,28 @@ namespace DevExpress.XtraTab
                     return;
             }
             base.OnMouseDown(e);
+        }
+
+        // The header under the pointer, whose close mark the hover mode shows.
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            int over = -1;
+            for (int i = 0; i < TabCount; i++)
+                if (GetTabRect(i).Contains(e.Location))
+                    over = i;
+            if (over != hot)
+            {
+                hot = over;
+                Invalidate();
+            }
+            base.OnMouseMove(e);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            hot = -1;
+            Invalidate();
+            base.OnMouseLeave(e);
         }
 
         protected override void OnDrawItem(DrawItemEventArgs e)

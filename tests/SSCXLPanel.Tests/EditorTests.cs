@@ -81,7 +81,7 @@ namespace ZalveRex.SSCXL.Panel.Tests
             var first = groups[3];
             // Two new groups are equal by value; the close mark must remove the selected one.
             AddGroup(set);
-            Ui.Begin(() => Call(set, "groupsTabControl_CloseButtonClick"));
+            Ui.Begin(() => Ui.Invoke(set, "groupsTabControl_CloseButtonClick", null, new DevExpress.XtraTab.ViewInfo.ClosePageButtonEventArgs(Tabs(set).SelectedTabPage)));
             Assert.Equal("Are you sure you want to remove this button group?", Ui.Answer("Yes"));
             Ui.WaitFor(() => groups.Count == 4);
             Assert.Same(first, groups[3]);

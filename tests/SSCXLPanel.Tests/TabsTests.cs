@@ -31,12 +31,13 @@ namespace ZalveRex.SSCXL.Panel.Tests
             });
         }
 
-        // The close mark of the selected page's header, found through the control's own hit test.
-        static Point CloseMark(XtraTabControl tabs)
+        // The close mark of a page's header (the selected page's by default), found through the
+        // control's own hit test.
+        static Point CloseMark(XtraTabControl tabs, XtraTabPage page = null)
         {
             return Ui.Run(() =>
             {
-                Rectangle r = tabs.GetTabRect(tabs.SelectedIndex);
+                Rectangle r = tabs.GetTabRect(page == null ? tabs.SelectedIndex : tabs.TabPages.IndexOf(page));
                 return Enumerable.Range(r.X, r.Width).Select(x => new Point(x, r.Y + r.Height / 2))
                     .First(p => tabs.CalcHitInfo(p).HitTest == XtraTabHitTest.PageHeaderButtons);
             });
@@ -91,6 +92,16 @@ namespace ZalveRex.SSCXL.Panel.Tests
             Ui.WaitFor(() => tabs.TabPages.Count == 3);
             AssertTabsFollowSets(main, tabs, plus, 2);
             Assert.DoesNotContain(added, Ui.Run(() => tabs.TabPages.ToList()));
+            Assert.Same(first, Ui.Run(() => tabs.SelectedTabPage));
+
+            // The close mark shown on a hovered header removes that page's set, not the selected one.
+            XtraTabPage other = Ui.Run(() => tabs.TabPages[1]);
+            Point over = Header(tabs, other);
+            Ui.Invoke(tabs, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, over.X, over.Y, 0));
+            Ui.Begin(() => Click(tabs, CloseMark(tabs, other)));
+            Ui.Answer("Yes");
+            Ui.WaitFor(() => tabs.TabPages.Count == 2);
+            AssertTabsFollowSets(main, tabs, plus, 1);
             Assert.Same(first, Ui.Run(() => tabs.SelectedTabPage));
         }
 
