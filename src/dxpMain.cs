@@ -236,8 +236,8 @@ namespace ZalveRex.SSCXL.Panel
 			List<string> bandRpts = new List<string>();
 			// There is one list per band index. Only each list's Count matters, as the next free
 			// slot number.
-			object[] leds = new object[11];
-			for(int i=0;i<11;i++) leds[i] = new ArrayList();
+			object[] leds = new object[12];
+			for(int i=0;i<12;i++) leds[i] = new ArrayList();
 			foreach(var buttonSet in this.Configuration.ButtonSets)
 			{
 				foreach(var group in buttonSet.Groups)
@@ -249,11 +249,11 @@ namespace ZalveRex.SSCXL.Panel
 						// counted in the band's list.
 						if(button.LED == null || button.LED == "" || (button.LED[0] != '0' && button.LED[0] != '1' && button.LED[0] != '2'))
 						{
-							string band = "10m";
-							int bandId = (int)Enum.Parse(typeof(Configuration.Band), "Band" + band);
-							// The band's enum value, minus one, indexes the eleven per-band lists,
-							// so that value must fall between 1 and 11.
-							ArrayList arr = (ArrayList)leds[bandId - 1];
+							string band = group.Bands;
+							// The band's enum value, minus one, indexes the twelve per-band lists.
+							// The slot is the next free one in the fullest of the group's bands.
+							ArrayList[] lists = group.BandsArr.Select(it => (ArrayList)leds[(int)Enum.Parse(typeof(Configuration.Band), "Band" + it) - 1]).ToArray();
+							ArrayList arr = lists.OrderBy(it => it.Count).Last();
 							// Free LED slots are numbered from the count of slots already handed
 							// out in the band: the tens digit starts at 3 and the units digit runs
 							// 0 to 4. For example, count 0 gives "30", count 4 gives "34", count 5
@@ -262,7 +262,11 @@ namespace ZalveRex.SSCXL.Panel
 							int dec = arr.Count % 5;
 							button.LED = hex.ToString() + dec.ToString();
 							bandRpts.Add(band + " " + button.LED + " " + button.Name);
-							arr.Add(0);
+							// Every band of the group counts past this slot, so no two buttons of a
+							// band share it.
+							int next = arr.Count + 1;
+							foreach(ArrayList list in lists)
+								while(list.Count < next) list.Add(0);
 						}
 					}
 				}

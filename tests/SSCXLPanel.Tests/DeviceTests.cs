@@ -105,7 +105,15 @@ namespace ZalveRex.SSCXL.Panel.Tests
                 StandIn.Connect(dev);
                 var main = Ui.Run(() =>
                 {
-                    Program.Configuration = Config("Set").Save(Program.ConfigFile);
+                    // Each band numbers its own LED slots; a button on two bands takes one free on both.
+                    Configuration config = Config("Set");
+                    foreach (string bands in new[] { "20m", "20m,60m" })
+                    {
+                        var more = Config("Set").ButtonSets[0].Groups[0];
+                        more.Bands = bands;
+                        config.ButtonSets[0].Groups.Add(more);
+                    }
+                    Program.Configuration = config.Save(Program.ConfigFile);
                     Program.MainWindow = new dxpMain();
                     Program.MainWindow.Show();
                     return Program.MainWindow;
@@ -114,6 +122,7 @@ namespace ZalveRex.SSCXL.Panel.Tests
                 Ui.WaitFor(() => Program.MainWindow == null);
 
                 Assert.Contains("LED=\"30\"", File.ReadAllText(Program.ConfigFile));
+                Assert.Equal(new[] { "30", "30", "31" }, Ui.Run(() => Program.Configuration.ButtonSets[0].Groups.Select(it => it.Buttons[0].LED).ToArray()));
                 Assert.True(Ui.Run(() => Program.SSCXLDevice.CheckHash()));
 
                 // The button is on the device: a click on the panel presses it there, RX comes back.
