@@ -555,8 +555,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
                 else
                 {
                     b.BackColor = b.Data.TX ? Color.Green : b.Background();
-                    // In this branch, a transmitting Inverse button gets black text.
-                    b.ForeColor = (b.Data.TX && !b.Inverse) ? Color.White : Color.Black;
+                    b.ForeColor = (b.Data.TX || b.Inverse) ? Color.White : Color.Black;
                     b.Font = (b.Data.TX ? new Font(b.Font.FontFamily, b.Font.Size, FontStyle.Bold) : new Font(b.Font.FontFamily, b.Font.Size, FontStyle.Regular));
                 }
             }

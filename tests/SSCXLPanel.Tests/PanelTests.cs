@@ -201,13 +201,13 @@ namespace ZalveRex.SSCXL.Panel.Tests
             Setup(4);
             frmButtons panel = Show40();
             Func<string> look = () => Ui.Run(() => { panel.TXStates(); return string.Join(", ", panel.Buttons.Select(b => b.BackColor.Name + " " + b.ForeColor.Name + " " + b.Text)); });
-            Assert.Equal("SteelBlue White Yagi, SteelBlue Black Dipole", look());
+            Assert.Equal("SteelBlue White Yagi, SteelBlue White Dipole", look());
 
             yagi.TX = dipole.TX = true;
-            Assert.Equal("Red White Yagi, Green Black Dipole", look());
+            Assert.Equal("Red White Yagi, Green White Dipole", look());
 
             Program.DeviceStatus.Inhibit = true;
-            Assert.Equal("Orange White Inhibit, Green Black Dipole", look());
+            Assert.Equal("Orange White Inhibit, Green White Dipole", look());
         }
     }
 }
