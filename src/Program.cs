@@ -661,8 +661,9 @@ namespace ZalveRex.SSCXL.Panel
                 {
                     // The handler captures `radio` and checks it against FlexRadio, so events from
                     // a radio that has since been replaced are ignored. Only the active slice is
-                    // tracked.
-                    if (radio == FlexRadio && slice == radio.ActiveSlice)
+                    // tracked, and only once: setting the radio again adds another of these
+                    // handlers, and only the first to see a slice subscribes to it.
+                    if (radio == FlexRadio && slice == radio.ActiveSlice && slice != FlexRadioSlice)
                     {
                         FlexRadioSlice = slice;
 
