@@ -463,6 +463,7 @@ namespace ZalveRex.SSCXL.Panel
                         dxpAbout about = new dxpAbout();
                         dxpAbout.Form = about;
                         about.ShowDialog();
+                        about.Dispose();
                     });
                     contextMenu.Items.Add("&Exit panel", Properties.Resources.icon_exit, ExitApplication);
 
@@ -1031,6 +1032,8 @@ namespace ZalveRex.SSCXL.Panel
             System.IO.BinaryReader reader = new System.IO.BinaryReader(f3);
             long length_of_file = new System.IO.FileInfo(fileName).Length;
             b2 = reader.ReadBytes((int)length_of_file);
+            reader.Close();
+            File.Delete(temp);
 
             return b2;
         }
@@ -1109,6 +1112,7 @@ namespace ZalveRex.SSCXL.Panel
             string tempFile = Path.GetTempFileName();
             string xml = Configuration.GetXML();
             byte[] b = CompressStringToFile(tempFile, xml);
+            File.Delete(tempFile);
 
             System.Threading.Monitor.Exit(USBSync);
 

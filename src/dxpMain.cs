@@ -343,7 +343,8 @@ namespace ZalveRex.SSCXL.Panel
 
 		private void configurePTTDelayToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			new dxpDeviceSettings().ShowDialog();
+			using(dxpDeviceSettings dialog = new dxpDeviceSettings())
+				dialog.ShowDialog();
 		}
 		private void USBTimer_Tick(object sender, EventArgs e)
 		{
@@ -437,8 +438,9 @@ namespace ZalveRex.SSCXL.Panel
 			{
 				// For TCP, the connection switches only if the dialog returns OK. Cancelling
 				// leaves the current device and the checkmarks as they were.
-				if(new dxpTCPConnection().ShowDialog() != DialogResult.OK)
-					return;
+				using(dxpTCPConnection dialog = new dxpTCPConnection())
+					if(dialog.ShowDialog() != DialogResult.OK)
+						return;
 			}
 			Program.Configuration.Connection = ((ToolStripMenuItem)sender).Tag.ToString();
 			if(Program.Configuration.Connection == "TCP")
@@ -466,7 +468,8 @@ namespace ZalveRex.SSCXL.Panel
 
 		private void configureSplitSignalsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			new dxpSplitSignals(this.Configuration).ShowDialog();
+			using(dxpSplitSignals dialog = new dxpSplitSignals(this.Configuration))
+				dialog.ShowDialog();
 		}
 
 		private void mToolStripMenuItem_Click(object sender, EventArgs e)
@@ -542,11 +545,13 @@ namespace ZalveRex.SSCXL.Panel
 			dxpAbout about;
 			dxpAbout.Form = about = new dxpAbout();
 			about.ShowDialog();
+			about.Dispose();
 		}
 
 		private void flexRadioSystemsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			new dxpSetFlex().ShowDialog();
+			using(dxpSetFlex dialog = new dxpSetFlex())
+				dialog.ShowDialog();
 		}
 
 		protected override void Dispose(bool disposing)

@@ -84,9 +84,8 @@ namespace ZalveRex.SSCXL.Panel.Classes
             {
                 System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(fileName));
                 XmlSerializer serializer = new XmlSerializer(typeof(Configuration));
-                TextWriter tw = new StreamWriter(fileName);
-                serializer.Serialize(tw, this);
-                tw.Close();
+                using (TextWriter tw = new StreamWriter(fileName))
+                    serializer.Serialize(tw, this);
             }
             catch(Exception e)
             {

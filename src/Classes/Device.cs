@@ -405,7 +405,8 @@ namespace ZalveRex.SSCXL.Panel.Classes
             if (!Attached)
                 return true;
 
-            new dxpUpload(configuration).ShowDialog();
+            using (dxpUpload upload = new dxpUpload(configuration))
+                upload.ShowDialog();
             return Program.uploadCurrentConfigurationToDevice();
         }
 

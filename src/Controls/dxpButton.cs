@@ -131,6 +131,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
                     keyCmdButton.ForeColor = (Button.KeyCmdKey == 0) ? System.Drawing.Color.Red : System.Drawing.Color.Green;
                 }
             }
+            setKeyDlg.Dispose();
         }
 
         private void winCmdButton_Click(object sender, EventArgs e)
@@ -153,6 +154,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
                     this.buttonBindingSource.ResetBindings(false);
                 }
             }
+            setKeyDlg.Dispose();
         }
 
         private void nameTextBox_EditValueChanged(object sender, EventArgs e)
@@ -177,6 +179,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
                 this.buttonBindingSource.ResetBindings(false);
                 outputButton.ForeColor = ((Button.RelayNo != 0) || (Button.RelayMb != 0)) ? System.Drawing.Color.Green : System.Drawing.Color.Red;
             }
+            setOutputDlg.Dispose();
         }
 
         protected override void Dispose(bool disposing)

@@ -112,7 +112,8 @@ namespace ZalveRex.SSCXL.Panel.Controls
 
         private void btnSplit_Click(object sender, EventArgs e)
         {
-            new dxpSplitSignals(Program.MainWindow.Configuration).ShowDialog();
+            using (dxpSplitSignals dialog = new dxpSplitSignals(Program.MainWindow.Configuration))
+                dialog.ShowDialog();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -81,7 +82,10 @@ namespace ZalveRex.SSCXL.Panel.Forms
 
         private void InitializeStations()
         {
-            // Removes the old items so the whole bar is rebuilt from the current device state.
+            // Removes and disposes the old items so the whole bar is rebuilt from the current device
+            // state.
+            foreach (Control item in new ArrayList(this.Controls))
+                item.Dispose();
             this.Controls.Clear();
 
             // Diccionario de 1..6 -> dxpStationItem creado dinámicamente 

@@ -515,6 +515,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
                 format.Alignment = StringAlignment.Center;
                 format.LineAlignment = StringAlignment.Center;
                 e.Graphics.DrawString(ButtonGroup.Parent.Name, headerLabel.Font, Brushes.White, new Point(0, 0), format);
+                format.Dispose();
             }
         }
 

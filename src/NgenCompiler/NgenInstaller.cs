@@ -44,6 +44,7 @@ namespace NgenCompiler
             // Waits at most ten seconds, then lets setup continue even if ngen is still running;
             // its exit code is never checked.
             p.WaitForExit(10000); // hasta 10 segundos
+            p.Dispose();
         }
 
         protected override void Dispose(bool disposing)
