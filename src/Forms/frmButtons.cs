@@ -171,9 +171,6 @@ namespace ZalveRex.SSCXL.Panel.Forms
             Buttons = new List<Button>();
             Preview = preview;
             InitializeComponent();
-            // Cross-thread checks are switched off, so state updates may reach these controls from
-            // other threads.
-            CheckForIllegalCrossThreadCalls = false;
             this.Text = ButtonGroup.Parent.Name;
             this.Icon = Resources.connect;
 
