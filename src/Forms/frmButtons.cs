@@ -155,6 +155,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
         private TextBox fakeBox = new TextBox() { Top = -100 };
 
         private static int _id = 0;
+        private List<int> hotKeys = new List<int>();
 
         private static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
         private static readonly IntPtr HWND_NOTOPMOST = new IntPtr(-2);
@@ -262,6 +263,10 @@ namespace ZalveRex.SSCXL.Panel.Forms
 
             Buttons.Clear();
 
+            foreach (int id in hotKeys)
+                UnregisterHotKey(this.Handle, id);
+            hotKeys.Clear();
+
             // With no active button to show (valid ones only, unless previewing), CanClose is set
             // first so FormClosing does not cancel the close.
             if (ButtonGroup.Buttons.Where(it => it.Active && (it.IsValid || Preview)).Count() == 0)
@@ -320,7 +325,8 @@ namespace ZalveRex.SSCXL.Panel.Forms
                     // 0x4000 is added to the configured modifiers so the hotkey does not repeat
                     // while held; the stored WinCmdMod stays without it, and WndProc compares that
                     // stored value against the modifiers reported by the message.
-                    RegisterHotKey(this.Handle, _id, (uint)(0x4000 | cb.WinCmdMod), (uint)cb.WinCmdKey);
+                    RegisterHotKey(this.Handle, id, (uint)(0x4000 | cb.WinCmdMod), (uint)cb.WinCmdKey);
+                    hotKeys.Add(id);
                 }
 
                 Buttons.Add(btn);
@@ -494,6 +500,9 @@ namespace ZalveRex.SSCXL.Panel.Forms
         {
             if (Preview)
                 Program.PreviewWindow = null;
+
+            foreach (int id in hotKeys)
+                UnregisterHotKey(this.Handle, id);
         }
 
         private void headerLabel_Paint(object sender, PaintEventArgs e)
@@ -530,8 +539,10 @@ namespace ZalveRex.SSCXL.Panel.Forms
                 b.BackColor = (b.Data.RX ? Color.Green : b.Background());
                 b.ForeColor = (b.Data.RX || b.Inverse) ? Color.White : Color.Black;
                 // A new Font is created on every state update rather than changing the style of
-                // the existing one.
+                // the existing one, which is then disposed.
+                Font font = b.Font;
                 b.Font = (b.Data.RX ? new Font(b.Font.FontFamily, b.Font.Size, FontStyle.Bold) : new Font(b.Font.FontFamily, b.Font.Size, FontStyle.Regular));
+                font.Dispose();
                 b.Text = b.Data.Name;
             }
         }
@@ -540,6 +551,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
         {                                  
             foreach (Button b in Buttons)
             {
+                Font font = b.Font;
                 // A non-zero PTTTack gives the transmit look: red when transmitting, orange with
                 // "Inhibit" as the text while the device is inhibited, and bold while receiving or
                 // transmitting. Otherwise, transmitting shows green.
@@ -556,6 +568,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
                     b.ForeColor = (b.Data.TX || b.Inverse) ? Color.White : Color.Black;
                     b.Font = (b.Data.TX ? new Font(b.Font.FontFamily, b.Font.Size, FontStyle.Bold) : new Font(b.Font.FontFamily, b.Font.Size, FontStyle.Regular));
                 }
+                font.Dispose();
             }
         }
 
