@@ -1057,44 +1057,48 @@ namespace ZalveRex.SSCXL.Panel
         public static bool CheckKonf()
         {
             System.Threading.Monitor.Enter(USBSync);
-
-            bool? matches = SSCXLDevice.CheckHash();
-
-            if (matches == false)
+            try
             {
-                DialogResult dialogResult = MessageBox.Show("Configuration on your PC is different then the one on SSCXL device. \n\nWould you like to download configuration from the SSCXL device?",
-                    "SSC XL Configuration", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                if (dialogResult == DialogResult.Yes)
+                bool? matches = SSCXLDevice.CheckHash();
+
+                if (matches == false)
                 {
-                    byte[] b = SSCXLDevice.DownloadXMLFromDevice();
-                    System.Console.Write("Zavrsio download konfiguracije sa SSCXL-a.");
-
-                    using (FileStream f = new FileStream(ConfigFile, FileMode.Create))
+                    DialogResult dialogResult = MessageBox.Show("Configuration on your PC is different then the one on SSCXL device. \n\nWould you like to download configuration from the SSCXL device?",
+                        "SSC XL Configuration", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    if (dialogResult == DialogResult.Yes)
                     {
-                        f.Write(b, 0, b.Length);
-                    }
+                        byte[] b = SSCXLDevice.DownloadXMLFromDevice();
+                        System.Console.Write("Zavrsio download konfiguracije sa SSCXL-a.");
 
-                    if (MainWindow != null)
-                        MainWindow.reloadConfiguration(ConfigFile, false);
-                    else
-                    {
-                        Configuration = Configuration.Load(ConfigFile);
-                        CloseButtons();
-                        ShowButtons();
-                        Configuration.Save(ConfigFile);
+                        using (FileStream f = new FileStream(ConfigFile, FileMode.Create))
+                        {
+                            f.Write(b, 0, b.Length);
+                        }
+
+                        if (MainWindow != null)
+                            MainWindow.reloadConfiguration(ConfigFile, false);
+                        else
+                        {
+                            Configuration = Configuration.Load(ConfigFile);
+                            CloseButtons();
+                            ShowButtons();
+                            Configuration.Save(ConfigFile);
+                        }
                     }
                 }
+                else if (matches == true)
+                {
+                    System.Console.WriteLine("Your configuration matches the one on your the SAC XL device.");
+                }
+                else
+                {
+                    System.Console.WriteLine("Not connected");
+                }
             }
-            else if (matches == true)
+            finally
             {
-                System.Console.WriteLine("Your configuration matches the one on your the SAC XL device.");
+                System.Threading.Monitor.Exit(USBSync);
             }
-            else
-            {
-                System.Console.WriteLine("Not connected");
-            }
-
-            System.Threading.Monitor.Exit(USBSync);
 
             return false;
         }
@@ -1106,15 +1110,20 @@ namespace ZalveRex.SSCXL.Panel
         public static bool uploadCurrentConfigurationToDevice()
         {
             System.Threading.Monitor.Enter(USBSync);
+            byte[] b;
+            try
+            {
+                System.Console.WriteLine("uploadCurrentConfigurationToDevice()");
 
-            System.Console.WriteLine("uploadCurrentConfigurationToDevice()");
-
-            string tempFile = Path.GetTempFileName();
-            string xml = Configuration.GetXML();
-            byte[] b = CompressStringToFile(tempFile, xml);
-            File.Delete(tempFile);
-
-            System.Threading.Monitor.Exit(USBSync);
+                string tempFile = Path.GetTempFileName();
+                string xml = Configuration.GetXML();
+                b = CompressStringToFile(tempFile, xml);
+                File.Delete(tempFile);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(USBSync);
+            }
 
             return SSCXLDevice.UploadXMLToDevice(b);
         }
@@ -1122,25 +1131,29 @@ namespace ZalveRex.SSCXL.Panel
         public static void downloadXMLClick()
         {
             System.Threading.Monitor.Enter(USBSync);
-
-            byte[] b = SSCXLDevice.DownloadXMLFromDevice();
-            System.Console.Write("Zavrsio");
-
-            // The download lands in "fromDevice.xml" in the working directory first, and only then
-            // is it loaded and saved to ConfigFile.
-            using (FileStream f = new FileStream("fromDevice.xml", FileMode.Create))
+            try
             {
-                f.Write(b, 0, b.Length);
+                byte[] b = SSCXLDevice.DownloadXMLFromDevice();
+                System.Console.Write("Zavrsio");
+
+                // The download lands in "fromDevice.xml" in the working directory first, and only then
+                // is it loaded and saved to ConfigFile.
+                using (FileStream f = new FileStream("fromDevice.xml", FileMode.Create))
+                {
+                    f.Write(b, 0, b.Length);
+                }
+
+                Configuration = Configuration.Load("fromDevice.xml");
+                Configuration.Save(ConfigFile);
+                MainWindow.reloadConfiguration(ConfigFile, false);
+
+                CloseButtons();
+                ShowButtons();
             }
-
-            Configuration = Configuration.Load("fromDevice.xml");
-            Configuration.Save(ConfigFile);
-            MainWindow.reloadConfiguration(ConfigFile, false);
-
-            CloseButtons();
-            ShowButtons();
-
-            System.Threading.Monitor.Exit(USBSync);
+            finally
+            {
+                System.Threading.Monitor.Exit(USBSync);
+            }
         }
     }
 }
