@@ -101,9 +101,9 @@ namespace ZalveRex.SSCXL.Panel.Classes
         {
             try
             {
-                XmlSerializer tw = new XmlSerializer(typeof(Configuration));
+                XmlSerializer serializer = new XmlSerializer(typeof(Configuration));
                 System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                tw.Serialize(ms, this);
+                serializer.Serialize(ms, this);
                 // GetBuffer can be longer than the written data, so only ms.Length bytes are
                 // decoded.
                 String str = System.Text.Encoding.UTF8.GetString(ms.GetBuffer(), 0, (int)ms.Length);
@@ -121,9 +121,9 @@ namespace ZalveRex.SSCXL.Panel.Classes
         /// since Parent is not serialized. A group whose Bands is null yields a null BandsArr,
         /// which cannot be looped over.
         /// </summary>
-        public bool IsKeyAvailable(int keycode, Button skipButton)
+        public bool IsKeyCmdUsed(int keycode, Button skipButton)
         {
-            bool isAvail = false;
+            bool used = false;
 
             foreach (ButtonSet bs in ButtonSets)
                 foreach (ButtonGroup bg in bs.Groups)
@@ -131,17 +131,17 @@ namespace ZalveRex.SSCXL.Panel.Classes
                         if (skipButton.Parent.BandsArr.Contains(bgband))
                             foreach (Button b in bg.Buttons)
                                 if (b != skipButton && b.KeyCmdKey == keycode)
-                                    isAvail = true;
-            return isAvail;
+                                    used = true;
+            return used;
         }
 
         /// <summary>
-        /// Same scan as IsKeyAvailable, but matches key and modifier together. Groups tagged with
+        /// Same scan as IsKeyCmdUsed, but matches key and modifier together. Groups tagged with
         /// the band "NONE" are also counted, whatever bands skipButton's group has.
         /// </summary>
-        public bool IsWinAvailable(int keycode, int modcode, Button skipButton)
+        public bool IsWinCmdUsed(int keycode, int modcode, Button skipButton)
         {
-            bool isAvail = false;
+            bool used = false;
 
             foreach (ButtonSet bs in ButtonSets)
                 foreach (ButtonGroup bg in bs.Groups)
@@ -149,8 +149,8 @@ namespace ZalveRex.SSCXL.Panel.Classes
                         if (skipButton.Parent.BandsArr.Contains(bgband) || bgband == "NONE")
                             foreach (Button b in bg.Buttons)
                                 if (b != skipButton && b.WinCmdKey == keycode && b.WinCmdMod == modcode)
-                                    isAvail = true;
-            return isAvail;
+                                    used = true;
+            return used;
         }
         #endregion
         

@@ -61,10 +61,10 @@ namespace ZalveRex.SSCXL.Panel.Forms
                 int modcode = ((Modifiers & Keys.Control) == Keys.Control ? (int)KeyModifiers.Control : 0) |
                     ((Modifiers & Keys.Alt) == Keys.Alt ? (int)KeyModifiers.Alt : 0) |
                     ((Modifiers & Keys.Shift) == Keys.Shift ? (int)KeyModifiers.Shift : 0);
-                used = configuration.IsWinAvailable((int)Key, modcode, button);
+                used = configuration.IsWinCmdUsed((int)Key, modcode, button);
             }
             else
-                used = configuration.IsKeyAvailable((int)Key, button);
+                used = configuration.IsKeyCmdUsed((int)Key, button);
             warningLabel.Text = used ? "This key is already used by another button on the same band!" : "";
         }
 
