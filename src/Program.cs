@@ -186,7 +186,7 @@ namespace ZalveRex.SSCXL.Panel
                             // SetBand already sees the device as attached; the assignment below
                             // then sets it again for every other path.
                             _attached = value;
-                            Program.SSCXLDevice.SetBand(DetectBand(Program.FlexRadioSlice.Freq) ?? 111);
+                            Program.SSCXLDevice.SetBand(currentBand ?? 111);
                         }
                     }
 
@@ -883,10 +883,9 @@ namespace ZalveRex.SSCXL.Panel
 
             try
             {
-                // GetValue(name) with no default is a Registry helper defined elsewhere in this
-                // program, not the two-argument overload called above. When it returns null,
-                // ToString throws and the catch treats it as "not shown". Each bar is reopened if
-                // it was left open when the program last ran.
+                // GetValue(name) with no default returns null for a missing value; ToString then
+                // throws and the catch treats it as "not shown". Each bar is reopened if it was
+                // left open when the program last ran.
                 if (InfoBar == null && Registry.GetValue("InfoBarShown").ToString() == "True" && DeviceStatus.Attached)
                     ShowInfoBar(TrayIcon.ContextMenuStrip.Items[1], null);
             }
@@ -936,7 +935,7 @@ namespace ZalveRex.SSCXL.Panel
                         ActiveButtons.AddRange(group.Buttons);
 
                         // conditions
-                        bool canSnow = false;
+                        bool canShow = false;
 
                         // bands
                         bool bandOK = false;
@@ -956,9 +955,9 @@ namespace ZalveRex.SSCXL.Panel
                         else
                         {
                             foreach(Configuration.Button btn in group.Buttons.Where(it => it.Active && it.IsValid))
-                                canSnow = true;
+                                canShow = true;
 
-                            if (canSnow)
+                            if (canShow)
                             {
                                 frmButtons button = new frmButtons(group, false);
                                 ButtonForms.Add(button);
@@ -971,9 +970,7 @@ namespace ZalveRex.SSCXL.Panel
                 }
             }
 
-            bool anyVisible = ButtonForms.Count > 0;
-
-            return anyVisible;
+            return ButtonForms.Count > 0;
         }
 
         internal static void CloseButtons()
@@ -1027,11 +1024,9 @@ namespace ZalveRex.SSCXL.Panel
                 gz.Write(b, 0, b.Length);
             }
 
-            byte[] b2 = null;
-            FileStream f3 = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-            System.IO.BinaryReader reader = new System.IO.BinaryReader(f3);
-            long length_of_file = new System.IO.FileInfo(fileName).Length;
-            b2 = reader.ReadBytes((int)length_of_file);
+            FileStream f3 = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+            BinaryReader reader = new BinaryReader(f3);
+            byte[] b2 = reader.ReadBytes((int)new FileInfo(fileName).Length);
             reader.Close();
             File.Delete(temp);
 
