@@ -210,7 +210,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
             // Activating a preview panel hands activation back to the main window, so the preview
             // never keeps focus.
             if (Preview)
-                ((Form)Program.MainWindow).Activate();
+                Program.MainWindow.Activate();
         }
 
         public void resetTemplate()
@@ -291,23 +291,21 @@ namespace ZalveRex.SSCXL.Panel.Forms
                     Width = BTN_WIDTH,
                     Height = BTN_HEIGHT,
                     Anchor = AnchorStyles.Left | AnchorStyles.Right,
-                    Font = new Font(this.Font.FontFamily, (new System.Windows.Forms.Button().Font.Size + 2f) * (float)ButtonGroup.Parent.Size)
+                    Font = new Font(this.Font.FontFamily, (Control.DefaultFont.Size + 2f) * (float)ButtonGroup.Parent.Size)
                 };
 
+                if(ButtonGroup.Parent.Orientation == false)
                 {
-                    if(ButtonGroup.Parent.Orientation == false)
-                    {
-                        // Orientation false lays the buttons out in a row and true in a column.
-                        // Each button is offset by the count already placed; for example, with a
-                        // width of 150 and a margin of 5, the third button sits at left + 310.
-                        btn.Left = left + Buttons.Count() * (BTN_WIDTH + BTN_MARGIN);
-                        btn.Top = top;
-                    }
-                    else if(ButtonGroup.Parent.Orientation == true)
-                    {
-                        btn.Left = left;
-                        btn.Top = top + Buttons.Count() * (BTN_HEIGHT + BTN_MARGIN);
-                    }
+                    // Orientation false lays the buttons out in a row and true in a column.
+                    // Each button is offset by the count already placed; for example, with a
+                    // width of 150 and a margin of 5, the third button sits at left + 310.
+                    btn.Left = left + Buttons.Count() * (BTN_WIDTH + BTN_MARGIN);
+                    btn.Top = top;
+                }
+                else if(ButtonGroup.Parent.Orientation == true)
+                {
+                    btn.Left = left;
+                    btn.Top = top + Buttons.Count() * (BTN_HEIGHT + BTN_MARGIN);
                 }
 
                 // Focus is moved to the off-screen text box, whose key handler swallows every key
@@ -322,10 +320,10 @@ namespace ZalveRex.SSCXL.Panel.Forms
                     // Hotkey ids come from one static counter shared by every panel, so each
                     // registration in the process gets a distinct id.
                     int id = Interlocked.Increment(ref _id);
-                    // 0x4000 is added to the configured modifiers so the hotkey does not repeat
+                    // NoRepeat is added to the configured modifiers so the hotkey does not repeat
                     // while held; the stored WinCmdMod stays without it, and WndProc compares that
                     // stored value against the modifiers reported by the message.
-                    RegisterHotKey(this.Handle, id, (uint)(0x4000 | cb.WinCmdMod), (uint)cb.WinCmdKey);
+                    RegisterHotKey(this.Handle, id, (uint)((int)KeyModifiers.NoRepeat | cb.WinCmdMod), (uint)cb.WinCmdKey);
                     hotKeys.Add(id);
                 }
 
@@ -441,9 +439,8 @@ namespace ZalveRex.SSCXL.Panel.Forms
                     break;
 
                 case "Right":
-                    // These offsets are fixed at 5 and do not follow BTN_MARGIN.
-                    top = 5;
-                    left = 5;
+                    top = BTN_MARGIN;
+                    left = BTN_MARGIN;
                     if (ButtonGroup.Parent.Orientation == false)
                     {
                         Width = BTN_WIDTH + 2 * BTN_MARGIN + btnCount * (BTN_WIDTH + BTN_MARGIN) + BTN_MARGIN;
@@ -574,9 +571,9 @@ namespace ZalveRex.SSCXL.Panel.Forms
 
         public void MoveTo(int x, int y)
         {
-            // The window handle is passed as zero (HWND_TOP) and SWP_NOACTIVATE is set, so moving
+            // HWND_TOP is passed as the insert-after window and SWP_NOACTIVATE is set, so moving
             // the panel keeps the current focus.
-            ZalveRex.SSCXL.Panel.Classes.PInvoke.SetWindowPos(this.Handle, (IntPtr)0, x, y, this.Width, this.Height, ZalveRex.SSCXL.Panel.Classes.PInvoke.SetWindowPosFlags.SWP_NOACTIVATE);
+            PInvoke.SetWindowPos(this.Handle, HWND_TOP, x, y, this.Width, this.Height, PInvoke.SetWindowPosFlags.SWP_NOACTIVATE);
         }
 
         [DllImport("user32.dll")]
