@@ -1123,7 +1123,7 @@ namespace ZalveRex.SSCXL.Panel
             return SSCXLDevice.UploadXMLToDevice(b);
         }
 
-        public static void downloadXMLClick()
+        public static void downloadConfigurationFromDevice()
         {
             System.Threading.Monitor.Enter(USBSync);
             try

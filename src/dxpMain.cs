@@ -40,25 +40,25 @@ namespace ZalveRex.SSCXL.Panel
 		private System.Windows.Forms.ToolStripMenuItem newToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem openToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem saveAsToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem10;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem11;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem12;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem13;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem14;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem15;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem16;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem17;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem18;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem19;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem20;
+		private System.Windows.Forms.ToolStripMenuItem bandReportToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report6mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report10mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report12mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report15mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report17mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report20mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report30mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report40mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report80mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report160mToolStripMenuItem;
 		private System.Windows.Forms.OpenFileDialog openFileDialog;
 		private System.Windows.Forms.SaveFileDialog saveFileDialog;
 		private System.Windows.Forms.ToolStripMenuItem downloadXMLToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem1;
-		private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem2;
+		private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
 		private System.Windows.Forms.ToolStripMenuItem flexRadioSystemsToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem mToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem report60mToolStripMenuItem;
 		private System.ComponentModel.IContainer components = null;
 
 		public Configuration Configuration
@@ -78,7 +78,7 @@ namespace ZalveRex.SSCXL.Panel
 			this.Icon = Properties.Resources.connect;
 			// Tag holds the last attached state. It starts as false to match the initial "NOT
 			// CONNECTED" text, so only a real change rewrites the label.
-			this.USBTimer.Tag = (object)false;
+			this.USBTimer.Tag = false;
 			this.USBTimer.Enabled = true;
 			this.reloadConfiguration(Program.ConfigFile, true);
 			if (Program.Configuration.Connection == "TCP")
@@ -134,7 +134,7 @@ namespace ZalveRex.SSCXL.Panel
 			this.ResumeLayout();
 		}
 
-		private void xtraTabControl1_MouseMove(object sender, MouseEventArgs e)
+		private void xtraTabControl_MouseMove(object sender, MouseEventArgs e)
 		{
 			XtraTabHitInfo hitInfo = this.xtraTabControl.CalcHitInfo(new Point(e.X, e.Y));
 			if(hitInfo.HitTest == XtraTabHitTest.PageHeader && hitInfo.Page == this.tabAddPage)
@@ -144,7 +144,7 @@ namespace ZalveRex.SSCXL.Panel
 			}
 			this.xtraTabControl.Cursor = Cursors.Default;
 		}
-		private void xtraTabControl1_MouseLeave(object sender, EventArgs e)
+		private void xtraTabControl_MouseLeave(object sender, EventArgs e)
 		{
 			this.xtraTabControl.Cursor = Cursors.Default;
 		}
@@ -157,10 +157,10 @@ namespace ZalveRex.SSCXL.Panel
 			// sets.
 			if(hitInfo.HitTest == XtraTabHitTest.PageHeader && hitInfo.Page == this.tabAddPage && this.xtraTabControl.TabPages.Count == 1)
 			{
-				this.newButton();
+				this.newButtonSet();
 			}
 		}
-		private void newButton()
+		private void newButtonSet()
 		{
 			Configuration.ButtonSet buttonSet = new Configuration.ButtonSet{
 				Name = "New button set",
@@ -185,7 +185,7 @@ namespace ZalveRex.SSCXL.Panel
 			// active page while other tabs exist.
 			if(e.Page == this.tabAddPage && e.PrevPage != this.tabAddPage)
 			{
-				this.newButton();
+				this.newButtonSet();
 				e.Cancel = true;
 			}
 		}
@@ -258,9 +258,9 @@ namespace ZalveRex.SSCXL.Panel
 							// out in the band: the tens digit starts at 3 and the units digit runs
 							// 0 to 4. For example, count 0 gives "30", count 4 gives "34", count 5
 							// gives "40" and count 7 gives "42".
-							int hex = (arr.Count / 5) + 3;
-							int dec = arr.Count % 5;
-							button.LED = hex.ToString() + dec.ToString();
+							int tens = (arr.Count / 5) + 3;
+							int units = arr.Count % 5;
+							button.LED = tens.ToString() + units.ToString();
 							bandRpts.Add(band + " " + button.LED + " " + button.Name);
 							// Every band of the group counts past this slot, so no two buttons of a
 							// band share it.
@@ -360,7 +360,7 @@ namespace ZalveRex.SSCXL.Panel
 		}
 		private void dxpMain_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			bool changed = true;
+			bool unchanged = true;
 			if(Program.Configuration.ButtonSets.Count == this.Configuration.ButtonSets.Count)
 			{
 				int i = 0;
@@ -369,7 +369,7 @@ namespace ZalveRex.SSCXL.Panel
 					var compareSet = this.Configuration.ButtonSets[i];
 					if(buttonSet.Equals(compareSet) == false)
 					{
-						changed = false;
+						unchanged = false;
 						break;
 					}
 					if(buttonSet.Groups.Count == compareSet.Groups.Count)
@@ -380,7 +380,7 @@ namespace ZalveRex.SSCXL.Panel
 							var compareGroup = compareSet.Groups[j];
 							if(group.Equals(compareGroup) == false)
 							{
-								changed = false;
+								unchanged = false;
 								break;
 							}
 							if(group.Buttons.Count == compareGroup.Buttons.Count)
@@ -390,7 +390,7 @@ namespace ZalveRex.SSCXL.Panel
 								{
 									if(button.Equals(compareGroup.Buttons[k]) == false)
 									{
-										changed = false;
+										unchanged = false;
 										break;
 									}
 									k++;
@@ -398,7 +398,7 @@ namespace ZalveRex.SSCXL.Panel
 							}
 							else
 							{
-								changed = false;
+								unchanged = false;
 								break;
 							}
 							j++;
@@ -406,15 +406,15 @@ namespace ZalveRex.SSCXL.Panel
 					}
 					else
 					{
-						changed = false;
+						unchanged = false;
 						break;
 					}
 					i++;
 				}
 			}
 			else
-				changed = false;
-			if(changed == false)
+				unchanged = false;
+			if(unchanged == false)
 			{
 				switch(MessageBox.Show("Configuration has been changes.\nDo you want to save changes ?", "Configuration changed", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
 				{
@@ -472,22 +472,22 @@ namespace ZalveRex.SSCXL.Panel
 				dialog.ShowDialog();
 		}
 
-		private void mToolStripMenuItem_Click(object sender, EventArgs e)
+		private void reportBandToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			this.Validate();
 			this.ValidateChildren(ValidationConstraints.Visible);
 			var strs = new List<string>();
 			// The menu item text, such as "20m", is used directly as the band key.
-			var Band = ((ToolStripMenuItem)sender).Text;
-			strs.Add("BAND " + Band);
+			var band = ((ToolStripMenuItem)sender).Text;
+			strs.Add("BAND " + band);
 			strs.Add("");
 			// A set is listed if any of its groups has this band or "NONE". Groups marked "NONE"
 			// appear in every band report.
-			foreach(var set in this.Configuration.ButtonSets.Where((it) => it.Groups.Any((itt) => itt.BandsArr.Contains(Band) || itt.BandsArr.Contains("NONE"))))
+			foreach(var set in this.Configuration.ButtonSets.Where((it) => it.Groups.Any((itt) => itt.BandsArr.Contains(band) || itt.BandsArr.Contains("NONE"))))
 			{
 				// A size of exactly 1 is NORMAL, below 1 is SMALL and above 1 is LARGE.
 				strs.Add(string.Format("GROUP: {0} - Orientation {1}, Header position {2}, Panel size {3}", set.Name, set.Orientation ? "HORIZONTAL" : "VERTICAL", set.Position.ToUpper(), set.Size == 1 ? "NORMAL" : (set.Size < 1 ? "SMALL" : "LARGE")));
-				foreach(var button in set.Groups.Where((it) => it.BandsArr.Contains(Band) || it.BandsArr.Contains("NONE")).SelectMany((it) => it.Buttons))
+				foreach(var button in set.Groups.Where((it) => it.BandsArr.Contains(band) || it.BandsArr.Contains("NONE")).SelectMany((it) => it.Buttons))
 				{
 					string str = button.Name + " - ";
 					if(button.WinCmd != null)
@@ -506,7 +506,7 @@ namespace ZalveRex.SSCXL.Panel
 				strs.Add("");
 				strs.Add("");
 			}
-			NotepadHelper.ShowMessage(string.Join(Environment.NewLine, strs), Band + " Band report");
+			NotepadHelper.ShowMessage(string.Join(Environment.NewLine, strs), band + " Band report");
 		}
 
 		private void newToolStripMenuItem_Click(object sender, EventArgs e)
@@ -535,12 +535,12 @@ namespace ZalveRex.SSCXL.Panel
 			}
 		}
 
-		private void downloadXMLToolStripMenuItem_Click_1(object sender, EventArgs e)
+		private void downloadXMLToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Program.downloadXMLClick();
+			Program.downloadConfigurationFromDevice();
 		}
 
-		private void aboutToolStripMenuItem2_Click(object sender, EventArgs e)
+		private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			dxpAbout about;
 			dxpAbout.Form = about = new dxpAbout();
@@ -578,25 +578,25 @@ namespace ZalveRex.SSCXL.Panel
 			this.saveAsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.downloadXMLToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-			this.toolStripMenuItem10 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem11 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem12 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem13 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem14 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem15 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem16 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem17 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem18 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem19 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem20 = new System.Windows.Forms.ToolStripMenuItem();
+			this.bandReportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report6mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report10mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report12mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report15mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report17mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report20mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report30mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report40mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report80mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report160mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.connectionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.uSBConnectionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.tCPIPConnectionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
 			this.flexRadioSystemsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.statusToolStrip = new System.Windows.Forms.ToolStripMenuItem();
-			this.aboutToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
-			this.aboutToolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+			this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.exitPanelToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.xtraTabControl = new DevExpress.XtraTab.XtraTabControl();
 			this.tabAddPage = new DevExpress.XtraTab.XtraTabPage();
@@ -604,7 +604,7 @@ namespace ZalveRex.SSCXL.Panel
 			this.USBTimer = new System.Windows.Forms.Timer(this.components);
 			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
-			this.mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.report60mToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuStrip.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.xtraTabControl)).BeginInit();
 			this.xtraTabControl.SuspendLayout();
@@ -618,7 +618,7 @@ namespace ZalveRex.SSCXL.Panel
 				this.configurationToolStripMenuItem,
 				this.connectionToolStripMenuItem,
 				this.statusToolStrip,
-				this.aboutToolStripMenuItem1});
+				this.helpToolStripMenuItem});
 			this.menuStrip.Location = new System.Drawing.Point(0, 0);
 			this.menuStrip.Name = "menuStrip";
 			this.menuStrip.RenderMode = System.Windows.Forms.ToolStripRenderMode.Professional;
@@ -638,7 +638,7 @@ namespace ZalveRex.SSCXL.Panel
 				this.saveAsToolStripMenuItem,
 				this.downloadXMLToolStripMenuItem,
 				this.toolStripSeparator2,
-				this.toolStripMenuItem10});
+				this.bandReportToolStripMenuItem});
 			this.configurationToolStripMenuItem.Name = "configurationToolStripMenuItem";
 			this.configurationToolStripMenuItem.Size = new System.Drawing.Size(93, 20);
 			this.configurationToolStripMenuItem.Text = "&Configuration";
@@ -709,101 +709,101 @@ namespace ZalveRex.SSCXL.Panel
 			this.downloadXMLToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.G)));
 			this.downloadXMLToolStripMenuItem.Size = new System.Drawing.Size(280, 22);
 			this.downloadXMLToolStripMenuItem.Text = "&Get Configuration From Device";
-			this.downloadXMLToolStripMenuItem.Click += new System.EventHandler(this.downloadXMLToolStripMenuItem_Click_1);
+			this.downloadXMLToolStripMenuItem.Click += new System.EventHandler(this.downloadXMLToolStripMenuItem_Click);
 			// 
 			// toolStripSeparator2
 			// 
 			this.toolStripSeparator2.Name = "toolStripSeparator2";
 			this.toolStripSeparator2.Size = new System.Drawing.Size(277, 6);
 			// 
-			// toolStripMenuItem10
+			// bandReportToolStripMenuItem
 			// 
-			this.toolStripMenuItem10.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-				this.toolStripMenuItem11,
-				this.toolStripMenuItem12,
-				this.toolStripMenuItem13,
-				this.toolStripMenuItem14,
-				this.toolStripMenuItem15,
-				this.toolStripMenuItem16,
-				this.toolStripMenuItem17,
-				this.toolStripMenuItem18,
-				this.mToolStripMenuItem,
-				this.toolStripMenuItem19,
-				this.toolStripMenuItem20});
-			this.toolStripMenuItem10.Image = Properties.Resources.icon_report;
-			this.toolStripMenuItem10.Name = "toolStripMenuItem10";
-			this.toolStripMenuItem10.Size = new System.Drawing.Size(280, 22);
-			this.toolStripMenuItem10.Text = "Export Band Report (Notepad)";
+			this.bandReportToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+				this.report6mToolStripMenuItem,
+				this.report10mToolStripMenuItem,
+				this.report12mToolStripMenuItem,
+				this.report15mToolStripMenuItem,
+				this.report17mToolStripMenuItem,
+				this.report20mToolStripMenuItem,
+				this.report30mToolStripMenuItem,
+				this.report40mToolStripMenuItem,
+				this.report60mToolStripMenuItem,
+				this.report80mToolStripMenuItem,
+				this.report160mToolStripMenuItem});
+			this.bandReportToolStripMenuItem.Image = Properties.Resources.icon_report;
+			this.bandReportToolStripMenuItem.Name = "bandReportToolStripMenuItem";
+			this.bandReportToolStripMenuItem.Size = new System.Drawing.Size(280, 22);
+			this.bandReportToolStripMenuItem.Text = "Export Band Report (Notepad)";
 			// 
-			// toolStripMenuItem11
+			// report6mToolStripMenuItem
 			// 
-			this.toolStripMenuItem11.Name = "toolStripMenuItem11";
-			this.toolStripMenuItem11.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem11.Text = "6m";
-			this.toolStripMenuItem11.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report6mToolStripMenuItem.Name = "report6mToolStripMenuItem";
+			this.report6mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report6mToolStripMenuItem.Text = "6m";
+			this.report6mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem12
+			// report10mToolStripMenuItem
 			// 
-			this.toolStripMenuItem12.Name = "toolStripMenuItem12";
-			this.toolStripMenuItem12.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem12.Text = "10m";
-			this.toolStripMenuItem12.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report10mToolStripMenuItem.Name = "report10mToolStripMenuItem";
+			this.report10mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report10mToolStripMenuItem.Text = "10m";
+			this.report10mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem13
+			// report12mToolStripMenuItem
 			// 
-			this.toolStripMenuItem13.Name = "toolStripMenuItem13";
-			this.toolStripMenuItem13.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem13.Text = "12m";
-			this.toolStripMenuItem13.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report12mToolStripMenuItem.Name = "report12mToolStripMenuItem";
+			this.report12mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report12mToolStripMenuItem.Text = "12m";
+			this.report12mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem14
+			// report15mToolStripMenuItem
 			// 
-			this.toolStripMenuItem14.Name = "toolStripMenuItem14";
-			this.toolStripMenuItem14.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem14.Text = "15m";
-			this.toolStripMenuItem14.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report15mToolStripMenuItem.Name = "report15mToolStripMenuItem";
+			this.report15mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report15mToolStripMenuItem.Text = "15m";
+			this.report15mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem15
+			// report17mToolStripMenuItem
 			// 
-			this.toolStripMenuItem15.Name = "toolStripMenuItem15";
-			this.toolStripMenuItem15.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem15.Text = "17m";
-			this.toolStripMenuItem15.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report17mToolStripMenuItem.Name = "report17mToolStripMenuItem";
+			this.report17mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report17mToolStripMenuItem.Text = "17m";
+			this.report17mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem16
+			// report20mToolStripMenuItem
 			// 
-			this.toolStripMenuItem16.Name = "toolStripMenuItem16";
-			this.toolStripMenuItem16.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem16.Text = "20m";
-			this.toolStripMenuItem16.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report20mToolStripMenuItem.Name = "report20mToolStripMenuItem";
+			this.report20mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report20mToolStripMenuItem.Text = "20m";
+			this.report20mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem17
+			// report30mToolStripMenuItem
 			// 
-			this.toolStripMenuItem17.Name = "toolStripMenuItem17";
-			this.toolStripMenuItem17.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem17.Text = "30m";
-			this.toolStripMenuItem17.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report30mToolStripMenuItem.Name = "report30mToolStripMenuItem";
+			this.report30mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report30mToolStripMenuItem.Text = "30m";
+			this.report30mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem18
+			// report40mToolStripMenuItem
 			// 
-			this.toolStripMenuItem18.Name = "toolStripMenuItem18";
-			this.toolStripMenuItem18.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem18.Text = "40m";
-			this.toolStripMenuItem18.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report40mToolStripMenuItem.Name = "report40mToolStripMenuItem";
+			this.report40mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report40mToolStripMenuItem.Text = "40m";
+			this.report40mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem19
+			// report80mToolStripMenuItem
 			// 
-			this.toolStripMenuItem19.Name = "toolStripMenuItem19";
-			this.toolStripMenuItem19.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem19.Text = "80m";
-			this.toolStripMenuItem19.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report80mToolStripMenuItem.Name = "report80mToolStripMenuItem";
+			this.report80mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report80mToolStripMenuItem.Text = "80m";
+			this.report80mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem20
+			// report160mToolStripMenuItem
 			// 
-			this.toolStripMenuItem20.Name = "toolStripMenuItem20";
-			this.toolStripMenuItem20.Size = new System.Drawing.Size(152, 22);
-			this.toolStripMenuItem20.Text = "160m";
-			this.toolStripMenuItem20.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report160mToolStripMenuItem.Name = "report160mToolStripMenuItem";
+			this.report160mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report160mToolStripMenuItem.Text = "160m";
+			this.report160mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
 			// connectionToolStripMenuItem
 			// 
@@ -855,21 +855,21 @@ namespace ZalveRex.SSCXL.Panel
 			this.statusToolStrip.Size = new System.Drawing.Size(117, 20);
 			this.statusToolStrip.Text = "NOT CONNECTED";
 			// 
-			// aboutToolStripMenuItem1
+			// helpToolStripMenuItem
 			// 
-			this.aboutToolStripMenuItem1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-				this.aboutToolStripMenuItem2});
-			this.aboutToolStripMenuItem1.Name = "aboutToolStripMenuItem1";
-			this.aboutToolStripMenuItem1.Size = new System.Drawing.Size(44, 20);
-			this.aboutToolStripMenuItem1.Text = "&Help";
+			this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+				this.aboutToolStripMenuItem});
+			this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
+			this.helpToolStripMenuItem.Size = new System.Drawing.Size(44, 20);
+			this.helpToolStripMenuItem.Text = "&Help";
 			// 
-			// aboutToolStripMenuItem2
+			// aboutToolStripMenuItem
 			// 
-			this.aboutToolStripMenuItem2.Image = Properties.Resources.icon_about1;
-			this.aboutToolStripMenuItem2.Name = "aboutToolStripMenuItem2";
-			this.aboutToolStripMenuItem2.Size = new System.Drawing.Size(107, 22);
-			this.aboutToolStripMenuItem2.Text = "&About";
-			this.aboutToolStripMenuItem2.Click += new System.EventHandler(this.aboutToolStripMenuItem2_Click);
+			this.aboutToolStripMenuItem.Image = Properties.Resources.icon_about1;
+			this.aboutToolStripMenuItem.Name = "aboutToolStripMenuItem";
+			this.aboutToolStripMenuItem.Size = new System.Drawing.Size(107, 22);
+			this.aboutToolStripMenuItem.Text = "&About";
+			this.aboutToolStripMenuItem.Click += new System.EventHandler(this.aboutToolStripMenuItem_Click);
 			// 
 			// exitPanelToolStripMenuItem
 			// 
@@ -894,8 +894,8 @@ namespace ZalveRex.SSCXL.Panel
 			this.xtraTabControl.SelectedPageChanging += new DevExpress.XtraTab.TabPageChangingEventHandler(this.xtraTabControl_SelectedPageChanging);
 			this.xtraTabControl.CloseButtonClick += new System.EventHandler(this.xtraTabControl_CloseButtonClick);
 			this.xtraTabControl.MouseClick += new System.Windows.Forms.MouseEventHandler(this.xtraTabControl_MouseClick);
-			this.xtraTabControl.MouseLeave += new System.EventHandler(this.xtraTabControl1_MouseLeave);
-			this.xtraTabControl.MouseMove += new System.Windows.Forms.MouseEventHandler(this.xtraTabControl1_MouseMove);
+			this.xtraTabControl.MouseLeave += new System.EventHandler(this.xtraTabControl_MouseLeave);
+			this.xtraTabControl.MouseMove += new System.Windows.Forms.MouseEventHandler(this.xtraTabControl_MouseMove);
 			// 
 			// tabAddPage
 			// 
@@ -934,12 +934,12 @@ namespace ZalveRex.SSCXL.Panel
 			// 
 			this.saveFileDialog.Filter = "XML Configuration (*.xml)|*.xml";
 			// 
-			// mToolStripMenuItem
+			// report60mToolStripMenuItem
 			// 
-			this.mToolStripMenuItem.Name = "mToolStripMenuItem";
-			this.mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
-			this.mToolStripMenuItem.Text = "60m";
-			this.mToolStripMenuItem.Click += new System.EventHandler(this.mToolStripMenuItem_Click);
+			this.report60mToolStripMenuItem.Name = "report60mToolStripMenuItem";
+			this.report60mToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+			this.report60mToolStripMenuItem.Text = "60m";
+			this.report60mToolStripMenuItem.Click += new System.EventHandler(this.reportBandToolStripMenuItem_Click);
 			// 
 			// dxpMain
 			// 

@@ -152,7 +152,7 @@ namespace ZalveRex.SSCXL.Panel.Tests
                 DeviceHoldsAnother();
                 var main = Ui.Run(() => Program.MainWindow = new dxpMain());
 
-                Ui.Invoke(main, "downloadXMLToolStripMenuItem_Click_1", null, EventArgs.Empty);
+                Ui.Invoke(main, "downloadXMLToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.Equal("Device set", Ui.Run(() => main.Configuration.ButtonSets[0].Name));
                 Assert.Equal("Device set", Ui.Run(() => Program.ButtonForms.Single().ButtonGroup.Parent.Name));
             }

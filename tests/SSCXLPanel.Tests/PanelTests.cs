@@ -183,7 +183,7 @@ namespace ZalveRex.SSCXL.Panel.Tests
             {
                 StandIn.Connect(dev);
                 Ui.Run(() => Program.MainWindow = new dxpMain());
-                Ui.Begin(() => Ui.Invoke(Program.MainWindow, "aboutToolStripMenuItem2_Click", null, EventArgs.Empty));
+                Ui.Begin(() => Ui.Invoke(Program.MainWindow, "aboutToolStripMenuItem_Click", null, EventArgs.Empty));
                 dxpAbout about = Ui.Find<dxpAbout>();
 
                 Assert.Same(about, dxpAbout.Form);

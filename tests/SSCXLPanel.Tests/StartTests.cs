@@ -86,7 +86,7 @@ namespace ZalveRex.SSCXL.Panel.Tests
             File.Delete(report);
 
             Ui.Run(() => Program.MainWindow = new dxpMain());
-            ToolStripMenuItem band20 = Ui.Get<ToolStripMenuItem>(Program.MainWindow, "toolStripMenuItem16");
+            ToolStripMenuItem band20 = Ui.Get<ToolStripMenuItem>(Program.MainWindow, "report20mToolStripMenuItem");
             Ui.Run(() => band20.PerformClick());
 
             Assert.Equal(string.Join(Environment.NewLine, "BAND 20m", "", "GROUP: Antennas - Orientation HORIZONTAL, Header position TOP, Panel size NORMAL",
