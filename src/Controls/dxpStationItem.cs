@@ -10,7 +10,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
     /// </summary>
     public class dxpStationItem : UserControl
     {
-        public DevExpress.XtraEditors.LabelControl label1;
+        public DevExpress.XtraEditors.LabelControl nameLabel;
         private DevExpress.XtraEditors.LabelControl bandLabel;
         private System.ComponentModel.IContainer components = null;
 
@@ -22,7 +22,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
             InitializeComponent();
 
             Station = station;
-            label1.Text = name;
+            nameLabel.Text = name;
             Band = band;
             SetState(false);
         }
@@ -48,8 +48,8 @@ namespace ZalveRex.SSCXL.Panel.Controls
 
         public void SetState(bool transmit)
         {
-            label1.BackColor = bandLabel.BackColor = transmit ? Color.Red : Color.FromArgb(214, 227, 243);
-            label1.ForeColor = bandLabel.ForeColor = transmit ? Color.White : Color.Black;
+            nameLabel.BackColor = bandLabel.BackColor = transmit ? Color.Red : Color.FromArgb(214, 227, 243);
+            nameLabel.ForeColor = bandLabel.ForeColor = transmit ? Color.White : Color.Black;
         }
 
         private void bandLabel_MouseMove(object sender, MouseEventArgs e)
@@ -69,25 +69,25 @@ namespace ZalveRex.SSCXL.Panel.Controls
 
         private void InitializeComponent()
         {
-            this.label1 = new DevExpress.XtraEditors.LabelControl();
+            this.nameLabel = new DevExpress.XtraEditors.LabelControl();
             this.bandLabel = new DevExpress.XtraEditors.LabelControl();
             this.SuspendLayout();
             // 
-            // label1
+            // nameLabel
             // 
-            this.label1.Appearance.Font = new System.Drawing.Font("Tahoma", 11f, System.Drawing.FontStyle.Bold);
-            this.label1.Appearance.Options.UseFont = true;
-            this.label1.Appearance.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Near;
-            this.label1.Appearance.TextOptions.VAlignment = DevExpress.Utils.VertAlignment.Center;
-            this.label1.Appearance.Options.UseTextOptions = true;
-            this.label1.AutoSizeMode = DevExpress.XtraEditors.LabelAutoSizeMode.None;
-            this.label1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label1.Location = new System.Drawing.Point(5, 5);
-            this.label1.Name = "label1";
-            this.label1.Padding = new System.Windows.Forms.Padding(5, 0, 0, 0);
-            this.label1.Size = new System.Drawing.Size(190, 30);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "Station";
+            this.nameLabel.Appearance.Font = new System.Drawing.Font("Tahoma", 11f, System.Drawing.FontStyle.Bold);
+            this.nameLabel.Appearance.Options.UseFont = true;
+            this.nameLabel.Appearance.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Near;
+            this.nameLabel.Appearance.TextOptions.VAlignment = DevExpress.Utils.VertAlignment.Center;
+            this.nameLabel.Appearance.Options.UseTextOptions = true;
+            this.nameLabel.AutoSizeMode = DevExpress.XtraEditors.LabelAutoSizeMode.None;
+            this.nameLabel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.nameLabel.Location = new System.Drawing.Point(5, 5);
+            this.nameLabel.Name = "nameLabel";
+            this.nameLabel.Padding = new System.Windows.Forms.Padding(5, 0, 0, 0);
+            this.nameLabel.Size = new System.Drawing.Size(190, 30);
+            this.nameLabel.TabIndex = 0;
+            this.nameLabel.Text = "Station";
             // 
             // bandLabel
             // 
@@ -109,7 +109,7 @@ namespace ZalveRex.SSCXL.Panel.Controls
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.DimGray;
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.nameLabel);
             this.Controls.Add(this.bandLabel);
             this.Name = "dxpStationItem";
             this.Padding = new System.Windows.Forms.Padding(5);

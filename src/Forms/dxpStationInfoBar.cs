@@ -88,8 +88,6 @@ namespace ZalveRex.SSCXL.Panel.Forms
                 item.Dispose();
             this.Controls.Clear();
 
-            // Diccionario de 1..6 -> dxpStationItem creado dinámicamente 
-
             Dictionary<byte, dxpStationItem> stations = new Dictionary<byte, dxpStationItem>();
 
             for (int i = 0; i < 6; i++)
@@ -97,18 +95,16 @@ namespace ZalveRex.SSCXL.Panel.Forms
                 byte value = (byte)Program.DeviceStatus.GetType().GetProperty("BandTX" + (i + 1).ToString()).GetValue(Program.DeviceStatus, null);
 
                 // A band value of 255 marks a station as inactive, and that station gets no item.
-                bool active = value != 255;
-
-                if (active)
+                if (value != 255)
                     stations.Add((byte)(i + 1), new dxpStationItem(i + 1, (string)Program.Registry.GetValue("StationName" + (i + 1), "Station " + (i + 1)), value));
             }
 
-            // Calcular el alto total. Alto de cada control 40px,  menos alto del borde para que no se solape
+            // Each item is 40 px high and overlaps the one before by its 5 px border.
 
             this.Height = (stations.Count * 40) - ((stations.Count - 1) * 5);
             this.Width = 280;
 
-            // Crear para lanzar función de mover ventana
+            // Dragging an item moves the bar.
 
             foreach (KeyValuePair<byte, dxpStationItem> item in stations)
             {
@@ -121,7 +117,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
                 item.Value.MouseMove += new MouseEventHandler(Value_MouseMove);
                 // The label covers part of the item, so it needs its own handler for dragging to
                 // work there too.
-                item.Value.label1.MouseMove += new MouseEventHandler(Value_MouseMove);
+                item.Value.nameLabel.MouseMove += new MouseEventHandler(Value_MouseMove);
             }
         }
 
@@ -159,9 +155,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
             {
                 byte value = (byte)Program.DeviceStatus.GetType().GetProperty("BandTX" + (i + 1).ToString()).GetValue(Program.DeviceStatus, null);
 
-                bool visible = value != 255;
-
-                if (visible)
+                if (value != 255)
                     active += (i + 1).ToString();
             }
 
