@@ -40,7 +40,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
             backgroundWorker.RunWorkerAsync();
         }
 
-        private void frmUploadStatus_FormClosing(object sender, FormClosingEventArgs e)
+        private void dxpUpload_FormClosing(object sender, FormClosingEventArgs e)
         {
             e.Cancel = !canClose;
         }
@@ -71,7 +71,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
             {
                 foreach (var buttonGroup in buttonSet.Groups)
                 {
-                    foreach (var b in buttonGroup.BandsArr)
+                    foreach (var band in buttonGroup.BandsArr)
                     {
                         foreach (var button in buttonGroup.Buttons.Where(it => it.Active && it.IsValid))
                         {
@@ -90,14 +90,14 @@ namespace ZalveRex.SSCXL.Panel.Forms
             {
                 foreach (var buttonGroup in buttonSet.Groups)
                 {
-                    foreach (var b in buttonGroup.BandsArr)
+                    foreach (var band in buttonGroup.BandsArr)
                     {
                         foreach (var button in buttonGroup.Buttons.Where(it => it.Active && it.IsValid))
                         {
                             stage++;
                             // Set numbers are one-based by position. A failed SetButton ends the
                             // upload, and completion still closes the form.
-                            if (!Program.SSCXLDevice.SetButton((Configuration.ButtonSets.IndexOf(buttonSet) + 1).ToString(), b, button, stage)) return;
+                            if (!Program.SSCXLDevice.SetButton((Configuration.ButtonSets.IndexOf(buttonSet) + 1).ToString(), band, button, stage)) return;
                             this.backgroundWorker.ReportProgress(0);
                         }
                     }
@@ -152,7 +152,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Uploading settings";
             this.TopMost = true;
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmUploadStatus_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.dxpUpload_FormClosing);
             this.ResumeLayout(false);
         }
     }
