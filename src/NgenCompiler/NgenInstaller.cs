@@ -43,7 +43,7 @@ namespace NgenCompiler
             p.Start();
             // Waits at most ten seconds, then lets setup continue even if ngen is still running;
             // its exit code is never checked.
-            p.WaitForExit(10000); // hasta 10 segundos
+            p.WaitForExit(10000);
             p.Dispose();
         }
 
