@@ -1,5 +1,3 @@
-#define release
-
 namespace ZalveRex.SSCXL.Panel.Classes
 {
     #region Using Directives

@@ -12,7 +12,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
     /// </summary>
     public class dxpSetFlex : DevExpress.XtraEditors.XtraForm
     {
-        private DevExpress.XtraEditors.LabelControl labelControl1;
+        private DevExpress.XtraEditors.LabelControl radiosLabel;
         private System.Windows.Forms.ListBox listRadios;
         private DevExpress.XtraEditors.SimpleButton btnOK;
         private DevExpress.XtraEditors.SimpleButton btnCancel;
@@ -79,20 +79,20 @@ namespace ZalveRex.SSCXL.Panel.Forms
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.labelControl1 = new DevExpress.XtraEditors.LabelControl();
+            this.radiosLabel = new DevExpress.XtraEditors.LabelControl();
             this.listRadios = new System.Windows.Forms.ListBox();
             this.btnOK = new DevExpress.XtraEditors.SimpleButton();
             this.btnCancel = new DevExpress.XtraEditors.SimpleButton();
             this.refreshTimer = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             // 
-            // labelControl1
+            // radiosLabel
             // 
-            this.labelControl1.Location = new System.Drawing.Point(12, 12);
-            this.labelControl1.Name = "labelControl1";
-            this.labelControl1.Size = new System.Drawing.Size(220, 13);
-            this.labelControl1.TabIndex = 0;
-            this.labelControl1.Text = "Radio whose band the device follows:";
+            this.radiosLabel.Location = new System.Drawing.Point(12, 12);
+            this.radiosLabel.Name = "radiosLabel";
+            this.radiosLabel.Size = new System.Drawing.Size(220, 13);
+            this.radiosLabel.TabIndex = 0;
+            this.radiosLabel.Text = "Radio whose band the device follows:";
             // 
             // listRadios
             // 
@@ -138,7 +138,7 @@ namespace ZalveRex.SSCXL.Panel.Forms
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnOK);
             this.Controls.Add(this.listRadios);
-            this.Controls.Add(this.labelControl1);
+            this.Controls.Add(this.radiosLabel);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
